@@ -1,0 +1,17 @@
+/*
+ * Replaces this projectile with the real hedgehog prefab when it first collides.
+ */
+using UnityEngine;
+
+public class Hedgehog : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject realHedgehogPrefab;
+
+    private void OnCollisionEnter(Collision coll)
+    {
+        Instantiate(realHedgehogPrefab, transform.position, Quaternion.identity);
+        Destroy(gameObject, 0.1f);
+    }
+
+}
