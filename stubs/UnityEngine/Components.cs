@@ -16,13 +16,27 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
 
-        public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * (ForceStep / mass); }
+        bool resting;
+
+        public void AddForce(Vector3 force)
+        {
+            if (isKinematic) return;
+            velocity += force * (ForceStep / mass);
+            resting = false;
+        }
+
+        internal void Rest()
+        {
+            velocity = Vector3.zero;
+            resting = true;
+        }
+
         public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque * (ForceStep / mass); }
 
         internal void Step(float dt)
         {
             if (isKinematic) return;
-            if (useGravity) velocity += new Vector3(0f, -9.81f, 0f) * dt;
+            if (useGravity && !resting) velocity += new Vector3(0f, -9.81f, 0f) * dt;
             transform.position += velocity * dt;
         }
     }

@@ -299,8 +299,13 @@ namespace UnityEngine
             Contact(b, message, ColliderOf(a));
         }
 
+        /// <summary>OnCollisionEnter to both objects; a moving body that meets a still one comes to rest on it.</summary>
         public static void Collide(GameObject a, GameObject b, float speed)
         {
+            Rigidbody ra = a.GetComponent<Rigidbody>(), rb = b.GetComponent<Rigidbody>();
+            bool aMoves = ra && !ra.isKinematic, bMoves = rb && !rb.isKinematic;
+            if (aMoves && !bMoves) ra.Rest();
+            if (bMoves && !aMoves) rb.Rest();
             Contact(a, "OnCollisionEnter", new Collision(b, new Vector3(0f, speed, 0f)));
             Contact(b, "OnCollisionEnter", new Collision(a, new Vector3(0f, -speed, 0f)));
         }
