@@ -426,7 +426,7 @@ public class ExtrasManager : MonoBehaviour {
 	public void yesClearHighScores() {
 		buttonAudio.playButtonSound();
 		confirmClearObj.SetActive(false);
-		for (int i = 1; i < 4; i++) {
+		for (int i = 1; i < 6; i++) {
 			PlayerPrefs.SetInt("highscore"+(i), 0);
 		}
 		resetStats();

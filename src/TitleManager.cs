@@ -251,7 +251,9 @@ public class TitleManager : MonoBehaviour
 		}
 		lvlBdng.setActiveBuilding(levelNo - 1);
 		highScore = PlayerPrefs.GetInt("highscore" + levelNo.ToString());
-		GameObject highScorePanel = GameObject.Find("Canvas/Panel/highscorepanel");
+		// Transform.Find: once hidden, the panel is inactive and GameObject.Find no longer sees it.
+		Transform hsPanel = GameObject.Find("Canvas/Panel").transform.Find("highscorepanel");
+		GameObject highScorePanel = hsPanel ? hsPanel.gameObject : null;
 		if(!highScorePanel)
 		{
 			Debug.Log("Can't find highscore panel UI element");

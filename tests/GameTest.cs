@@ -15,6 +15,12 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+		Restart();
+	}
+
+	/// <summary>Starts the player again, on the same preferences file.</summary>
+	protected void Restart()
+	{
 		Engine.Reset();
 		Engine.Out = log;
 		Scenes.Register();

@@ -49,7 +49,7 @@ static class Program
 			case "untrigger": Engine.Trigger(Object(w[1]), Object(w[2]), true); break;
 			case "collide": Engine.Collide(Object(w[1]), Object(w[2]), Number(w[3])); break;
 			case "show": Show(); return;
-			case "where": Where(w[1]); return;
+			case "where": Where(string.Join(" ", w.Skip(1))); return;
 			case "quit": Engine.QuitRequested = true; return;
 			default: throw new ArgumentException("unknown command " + w[0]);
 		}
