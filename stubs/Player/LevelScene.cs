@@ -47,6 +47,7 @@ static class LevelScene
 			Set(m, "bloodFountainPrefab", bloodFountain);
 			mod.tag = "moderate";
 			mod.GetComponent<Rigidbody>().isKinematic = true;
+			mod.GetComponent<Rigidbody>().mass = 40f; // a person's weight: the jump, blast and kick forces move them metres, not hundreds
 			foreach (string spot in new[] { "ThrowSpot", "NeckSpot", "ModCenter" })
 				new GameObject(spot).transform.SetParent(mod.transform, false);
 			return mod;
@@ -175,6 +176,10 @@ static class LevelScene
 			"RevengeTossText", "SkillShot", "NewBestToss", "TossDetails/Text", "SlotsBonusPanel/Text", "GameOver", "FaggotsRevenge",
 			"Power/tensSpot", "Power/onesSpot", "SlotsPanel/SlotDescription" })
 			Text("GameCanvas/" + t);
+		// The captions the scene gives the announcements that the scripts only show or hide.
+		foreach (string t in new[] { "NewHighScoreText:New High Score", "RevengeTossText:Revenge Toss", "SkillShot:Skill Shot",
+			"NewBestToss:New Best Toss", "GameOver:Game Over", "FaggotsRevenge:Revenge Toss Earned" })
+			Get<Text>("GameCanvas/" + t.Split(':')[0]).text = t.Split(':')[1];
 		foreach (string panel in new[] { "ModeratesKilledPanel", "BarrelsHitPanel", "BirdsHitPanel", "TargetsHitPanel" })
 			Text("GameCanvas/TotalsPanel/" + panel + "/Text");
 		Image("GameCanvas/Instructions/controls");
