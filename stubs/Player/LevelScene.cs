@@ -172,14 +172,11 @@ static class LevelScene
 
 	static void GameCanvas()
 	{
-		foreach (string t in new[] { "ScorePanel/Score", "TossPanel/TossScore", "HighScorePanel/HighScore", "NewHighScoreText",
-			"RevengeTossText", "SkillShot", "NewBestToss", "TossDetails/Text", "SlotsBonusPanel/Text", "GameOver", "FaggotsRevenge",
-			"Power/tensSpot", "Power/onesSpot", "SlotsPanel/SlotDescription" })
-			Text("GameCanvas/" + t);
-		// The captions the scene gives the announcements that the scripts only show or hide.
-		foreach (string t in new[] { "NewHighScoreText:New High Score", "RevengeTossText:Revenge Toss", "SkillShot:Skill Shot",
-			"NewBestToss:New Best Toss", "GameOver:Game Over", "FaggotsRevenge:Revenge Toss Earned" })
-			Get<Text>("GameCanvas/" + t.Split(':')[0]).text = t.Split(':')[1];
+		// The announcements that the scripts only show or hide get their captions here.
+		foreach (string t in new[] { "ScorePanel/Score:", "TossPanel/TossScore:", "HighScorePanel/HighScore:", "NewHighScoreText:New High Score",
+			"RevengeTossText:Revenge Toss", "SkillShot:Skill Shot", "NewBestToss:New Best Toss", "TossDetails/Text:", "SlotsBonusPanel/Text:",
+			"GameOver:Game Over", "FaggotsRevenge:Revenge Toss Earned", "Power/tensSpot:", "Power/onesSpot:", "SlotsPanel/SlotDescription:" })
+			Text("GameCanvas/" + t.Split(':')[0], t.Split(':')[1]);
 		foreach (string panel in new[] { "ModeratesKilledPanel", "BarrelsHitPanel", "BirdsHitPanel", "TargetsHitPanel" })
 			Text("GameCanvas/TotalsPanel/" + panel + "/Text");
 		Image("GameCanvas/Instructions/controls");

@@ -346,8 +346,7 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out int v) ? v : defaultValue; }
+        public static int GetInt(string key) { return Values.TryGetValue(key, out int v) ? v : 0; }
 
         public static void SetInt(string key, int value)
         {

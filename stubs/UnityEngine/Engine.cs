@@ -47,7 +47,6 @@ namespace UnityEngine
         }
 
         public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
-        public static int SceneCount { get { return scenes.Count; } }
 
         internal static void RequestScene(int index)
         {

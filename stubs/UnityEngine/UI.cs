@@ -91,10 +91,9 @@ namespace UnityEngine.EventSystems
     public class EventSystem : Behaviour
     {
         public GameObject firstSelectedGameObject;
-        public GameObject currentSelectedGameObject { get; private set; }
 
         public static EventSystem current { get { return Object.FindObjectsOfType<EventSystem>().FirstOrDefault(); } }
 
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+        public void SetSelectedGameObject(GameObject selected) { }
     }
 }
