@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
 	protected void Restart()
 	{
 		Engine.Reset();
+		UnityEngine.Random.InitState(1);
 		Engine.Out = log;
 		Scenes.Register();
 	}
