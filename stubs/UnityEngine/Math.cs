@@ -18,11 +18,8 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
-        public static Vector3 down => new Vector3(0f, -1f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -167,12 +164,6 @@ namespace UnityEngine
             return m > 0f ? new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m) : identity;
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
-            return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
             a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
@@ -215,9 +206,6 @@ namespace UnityEngine
         public static float Sqrt(float v) => (float)Math.Sqrt(v);
         public static float Sin(float v) => (float)Math.Sin(v);
         public static float Cos(float v) => (float)Math.Cos(v);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static bool Approximately(float a, float b) =>
-            Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), float.Epsilon * 8f);
     }
 
     public static class Random
@@ -233,8 +221,6 @@ namespace UnityEngine
 
         [Obsolete("Use Random.Range instead")]
         public static int RandomRange(int min, int max) => Range(min, max);
-        [Obsolete("Use Random.Range instead")]
-        public static float RandomRange(float min, float max) => Range(min, max);
 
         public static Vector3 insideUnitSphere
         {
@@ -256,9 +242,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
-        public static Color red => new Color(1f, 0f, 0f, 1f);
 
         public static bool operator ==(Color x, Color y)
         {
@@ -280,24 +263,7 @@ namespace UnityEngine
         {
             color = default(Color);
             if (string.IsNullOrEmpty(s)) return false;
-            if (s[0] != '#')
-            {
-                switch (s.ToLowerInvariant())
-                {
-                    case "red": color = new Color(1f, 0f, 0f); return true;
-                    case "green": color = new Color(0f, 128f / 255f, 0f); return true;
-                    case "blue": color = new Color(0f, 0f, 1f); return true;
-                    case "white": color = new Color(1f, 1f, 1f); return true;
-                    case "black": color = new Color(0f, 0f, 0f); return true;
-                    case "yellow": color = new Color(1f, 1f, 0f); return true;
-                    case "cyan": color = new Color(0f, 1f, 1f); return true;
-                    case "magenta": color = new Color(1f, 0f, 1f); return true;
-                    case "gray":
-                    case "grey": color = new Color(128f / 255f, 128f / 255f, 128f / 255f); return true;
-                    case "clear": color = new Color(0f, 0f, 0f, 0f); return true;
-                    default: return false;
-                }
-            }
+            if (s[0] != '#') return false;
             string h = s.Substring(1);
             int n = h.Length;
             if (n != 3 && n != 4 && n != 6 && n != 8) return false;
