@@ -398,6 +398,9 @@ public class LevelManager : MonoBehaviour {
 			addScore(bonusScores[bonus]);
 		
 			float powerFactor = gmScript.slowPowerMeter ? 1f:1.1f;
+			if(gmScript.slotToss == slotTypes.slotType_RubinOnRye){
+				powerFactor += 0.2f;
+			}
 			bonusPanelObj.transform.Find("Text").GetComponent<Text>().text = bonusText[bonus] + " + "
 				+ ((int)(bonusScores[bonus] * powerFactor));
 			bonusSlidingIn = true;

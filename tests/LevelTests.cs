@@ -118,6 +118,7 @@ public class LevelTests : GameTest
 		Toss();
 		Land("Bullseye0/Ring4");
 		Assert.Equal("1950", TextAt("GameCanvas/ScorePanel/Score"));
+		Assert.Equal("BULLSEYE! + 1950", TextAt("GameCanvas/TossDetails/Text"));
 	}
 
 	[Fact]
