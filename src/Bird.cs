@@ -21,8 +21,7 @@ public class Bird : MonoBehaviour
 	float flapTimer = timeBetweenFlaps;
 	bool isArmed = true;
 	/// <summary>
-	/// This is reduced only inside the collision callback, by that frame's delta, so it counts
-	/// collision events rather than seconds of falling.
+	/// Seconds a dead bird may fall before it freezes wherever it is.
 	/// </summary>
 	float selfDestructTimer = (deadBirdBuffer + 3);
 
@@ -58,6 +57,11 @@ public class Bird : MonoBehaviour
 		else if (!isPermaDead)
 		{
 			transform.Rotate(Vector3.up * deadRotSpeed * Time.deltaTime);
+			selfDestructTimer -= Time.deltaTime;
+			if (selfDestructTimer < 0)
+			{
+				makeBirdPermaDead();
+			}
 		}
 	}
 
@@ -84,7 +88,6 @@ public class Bird : MonoBehaviour
 			}
 			else if (!isPermaDead) 
 			{
-				selfDestructTimer -= Time.deltaTime;
 				if (coll.gameObject.tag == "ground" || selfDestructTimer < 0)
 				{
 					makeBirdPermaDead();

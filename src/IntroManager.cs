@@ -11,6 +11,7 @@ public class IntroManager : MonoBehaviour {
 	[SerializeField] private GameObject gameManagerPrefab;
 	private GameObject gameManager;
 	private float timeBeforeAdvancing = 30.0f;
+	private bool exiting = false;
 
 	void Start () {
 		// GameManager names itself in Awake and survives scene loads, so a new one is made only
@@ -27,9 +28,9 @@ public class IntroManager : MonoBehaviour {
     {
 		timeBeforeAdvancing -= Time.deltaTime;
 
-		if(timeBeforeAdvancing <= 0 ||
+		if(!exiting && (timeBeforeAdvancing <= 0 ||
 			Input.GetButtonDown("Submit") ||
-			Input.GetButtonDown("Fire1"))
+			Input.GetButtonDown("Fire1")))
         {
 			StartCoroutine(exitIntro());
         }
@@ -45,6 +46,7 @@ public class IntroManager : MonoBehaviour {
     {
 		// The scene loads only after the fade time that BeginFade returns. Scene 3 is chosen once
 		// when returnToExtras is set, and the flag is cleared so later exits go to scene 2.
+		exiting = true;
 		float fadeTime = GetComponent<Fade>().BeginFade(1);
 		yield return new WaitForSeconds(fadeTime);
 		if (gameManager.GetComponent<GameManager>().returnToExtras)

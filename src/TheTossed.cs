@@ -234,7 +234,7 @@ public class TheTossed : MonoBehaviour
 			aSource.clip = miloTaunts[tauntNo];
 			if(gm.inBonusStage)
 			{
-				aSource.clip = fagRevengeClips[Random.Range(0,fagRevengeClips.Length-1)];	
+				aSource.clip = fagRevengeClips[Random.Range(0,fagRevengeClips.Length)];	
 			}
 			aSource.Play();
 		}
@@ -263,6 +263,7 @@ public class TheTossed : MonoBehaviour
 	{
 		if(timeToShowFlowers > 0f)
 		{
+			timeToShowFlowers -= Time.deltaTime;
 			timeBetweenFlowers -= Time.deltaTime;
 			if(timeBetweenFlowers <= 0f)
 			{	

@@ -14,7 +14,7 @@ public class WhiteMale : MonoBehaviour {
 	void Update () {
 	
 		if (moveSign) {
-			transform.Translate (0, 0, -0.082f);
+			transform.Translate (0, 0, -0.082f * 60f * Time.deltaTime);
 		}
 	}
 

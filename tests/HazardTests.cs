@@ -62,8 +62,12 @@ public class HazardTests : GameTest
 		Random.InitState(2);
 		Load(4);
 		Do("wait 1\npress Fire1\nwait 1\npress Fire1\nwait 0.4\npress Fire1\nwait 1.2");
+		// Flowers trail Milo for the flight's first 2.5 s, and again for 3 s after a bird hit.
+		Do("wait 3.5");
+		Assert.False(GameObject.Find("MiloFlower(Clone)"));
 		Do("trigger Milo Bird0\nwait 0.2");
 		Assert.Equal(500, Score);
+		Assert.True(GameObject.Find("MiloFlower(Clone)"));
 		Do("trigger Milo RedBarrel0\nwait 0.1");
 		Assert.Equal(750, Score);
 		Do("trigger " + Sphere + " RedBarrel1\nwait 0.1");
