@@ -82,7 +82,7 @@ public class Bird : MonoBehaviour
 			{
 				Vector3 explodePos = transform.position;
 				explodePos.y += 1;
-				GameObject explodeMade = (GameObject)Instantiate (explosionPrefab, explodePos, Quaternion.identity);
+				GameObject explodeMade = Instantiate (explosionPrefab, explodePos, Quaternion.identity);
 				explodeMade.transform.Rotate(new Vector3(90,0,0));
 				Destroy(this.gameObject);
 			}

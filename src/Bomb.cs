@@ -25,7 +25,7 @@ public class Bomb : MonoBehaviour
 	{
 		if (armed)
 		{
-			GameObject bombExplode = (GameObject)Instantiate(explosionPrefab, transform.position, Quaternion.identity);
+			Instantiate(explosionPrefab, transform.position, Quaternion.identity);
 			lm.bumpLastExplosionTime(0);
 			Destroy (this.gameObject);
 		}
@@ -41,7 +41,7 @@ public class Bomb : MonoBehaviour
 
 		// This runs on every call, so lighting the fuse again adds another spark effect parented
 		// to the bomb without restarting the arming delay.
-		GameObject sparks = (GameObject)Instantiate (sparksPrefab, transform.position, transform.rotation);
+		GameObject sparks = Instantiate (sparksPrefab, transform.position, transform.rotation);
 		sparks.transform.SetParent (transform);
 	}
 

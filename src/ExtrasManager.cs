@@ -149,7 +149,7 @@ public class ExtrasManager : MonoBehaviour {
 		buttonAudio = transform.Find("UIAudio").GetComponent<UIAudio>();
 		gameManager = GameObject.Find("GameManager");
 		if (!gameManager) {
-			gameManager = (GameObject)Instantiate(gameManagerPrefab);
+			gameManager = Instantiate(gameManagerPrefab);
 		}
 		gmScript = gameManager.GetComponent<GameManager>();
 		highlightedFlag = PlayerPrefs.GetInt("flagChoice");
@@ -503,7 +503,7 @@ public class ExtrasManager : MonoBehaviour {
 	private void addSocialName(string monkey) {
 		socialY -= entryHeight;
 		string[] entry = monkey.Split(':');
-		GameObject newEntry = (GameObject)Instantiate(socialNameObj);
+		GameObject newEntry = Instantiate(socialNameObj);
 		newEntry.transform.SetParent(scrollContentRT);
 		RectTransform rt = newEntry.transform.GetComponent<RectTransform>();
 		rt.offsetMin = new Vector2(5.25f, socialY);
@@ -528,7 +528,7 @@ public class ExtrasManager : MonoBehaviour {
 	}
 	private void addHeader(GameObject headerObj) {
 		socialY -= 42.0f;
-		GameObject newEntry = (GameObject)Instantiate(headerObj);
+		GameObject newEntry = Instantiate(headerObj);
 		newEntry.transform.SetParent(scrollContentRT);
 		RectTransform rt = newEntry.transform.GetComponent<RectTransform>();
 		rt.offsetMin = new Vector2(5.25f, socialY);
@@ -696,7 +696,7 @@ public class ExtrasManager : MonoBehaviour {
 	private void addThanks(string thankName, bool rainbow) {
 		socialY -= entryHeight;
 		var thanksPair = thankName.Split(':');
-		GameObject newEntry = (GameObject)Instantiate(thanksNameObj);
+		GameObject newEntry = Instantiate(thanksNameObj);
 		if (rainbow) {
 			rainbowNames[numRainbowNames] = newEntry.transform.Find("Name").GetComponent<Text>();
 			rainbowspeeds[numRainbowNames] = UnityEngine.Random.Range(1f, 2f);

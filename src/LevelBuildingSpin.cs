@@ -55,7 +55,7 @@ public class LevelBuildingSpin : MonoBehaviour
     {
         for(int i = 0; i < levelBuildingObjs.Length; i++)
         {
-            levelBuildingObjs[i].SetActive((i == building) ? true : false);
+            levelBuildingObjs[i].SetActive(i == building);
         }
 
         activeBuilding = building;

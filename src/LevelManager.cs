@@ -246,11 +246,11 @@ public class LevelManager : MonoBehaviour {
 				
 				GameObject newMiloObj;
 				if(numModsToSwapOut <= numBomberMods && !gmScript.inBonusStage){
-					newMiloObj = (GameObject)Instantiate(bomberModPrefab,pos,Quaternion.identity);
+					newMiloObj = Instantiate(bomberModPrefab,pos,Quaternion.identity);
 					newMiloObj.name = "BomberMod";
 				}
 				else{
-					newMiloObj = (GameObject)Instantiate(evilMiloPrefab,pos,Quaternion.identity);
+					newMiloObj = Instantiate(evilMiloPrefab,pos,Quaternion.identity);
 					newMiloObj.name = "EvilMilo";
 				}
 				newMiloObj.transform.SetParent(tParent);
@@ -388,7 +388,7 @@ public class LevelManager : MonoBehaviour {
 		int k = gmScript.remainingLives;
 		string theName = "GameCanvas/Milo" + (k - 1);
 		GameObject hlObj = GameObject.Find(theName);
-		GameObject theX = (GameObject)Instantiate(redXPrefab,hlObj.transform.position,Quaternion.identity);
+		GameObject theX = Instantiate(redXPrefab,hlObj.transform.position,Quaternion.identity);
 		theX.transform.SetParent(hlObj.transform);
 		theX.transform.localScale = new Vector3(7f,7f,7f);
 	}

@@ -170,7 +170,7 @@ public class Moderate : MonoBehaviour {
 
 	public void spawnBloodSpurt(float timeout)
 	{
-		GameObject bloodSpurt = (GameObject)Instantiate(bloodFountainPrefab);
+		GameObject bloodSpurt = Instantiate(bloodFountainPrefab);
 		bloodSpurt.transform.SetParent(transform.Find("NeckSpot"));
 		bloodSpurt.transform.localPosition = Vector3.zero;
 		bloodSpurt.transform.rotation = transform.rotation;
@@ -312,7 +312,7 @@ public class Moderate : MonoBehaviour {
 	{
 		Vector3 spawnPos = transform.Find("ModCenter").position;
 		spawnPos.y -= 0.25f;
-		GameObject thePool = (GameObject)Instantiate(bloodPoolPrefab, spawnPos, Quaternion.identity);
+		GameObject thePool = Instantiate(bloodPoolPrefab, spawnPos, Quaternion.identity);
 		thePool.transform.LookAt(Camera.main.transform);
 	}
 
@@ -346,7 +346,7 @@ public class Moderate : MonoBehaviour {
 		yield return new WaitForSeconds(waitTime);
 		float distanceToMilo = Vector3.Distance(throwPos.position, miloTrans.position);
 		Vector3 throwDir = (miloTrans.position - throwPos.position).normalized;
-		GameObject go = (GameObject)Instantiate(rockPrefab, throwPos.position, Quaternion.identity);
+		GameObject go = Instantiate(rockPrefab, throwPos.position, Quaternion.identity);
 		go.GetComponent<Rock>().makeHedgeHogRock(lm.hedgehogMode);
 		Rigidbody rockRB = go.GetComponent<Rigidbody>();
 		throwDir.y = (evilMiloMod ? 0.10f : 0.2f);

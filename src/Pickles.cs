@@ -182,7 +182,7 @@ public class Pickles : MonoBehaviour {
 		if (!doneEating)
 		{
 			doneEating = true;
-			GameObject normalHegehog = (GameObject)Instantiate(realHedgehogPrefab, transform.position, Quaternion.identity);
+			GameObject normalHegehog = Instantiate(realHedgehogPrefab, transform.position, Quaternion.identity);
 			normalHegehog.transform.rotation = transform.rotation;
 			if (bloodyMouth)
 			{

@@ -71,13 +71,13 @@ public class RedBarrel : MonoBehaviour
 			// Both effects spawn one unit above the barrel's origin.
 			pos.y++;
 			
-			GameObject expEff = (GameObject)Instantiate(explosionPrefab, pos, Quaternion.identity);
+			GameObject expEff = Instantiate(explosionPrefab, pos, Quaternion.identity);
 			expEff.transform.Rotate(new Vector3(90, 0, 0));
 			
 			if( lm.gmScript.slotToss == slotTypes.slotType_BigBang )
 				expEff.transform.localScale = expEff.transform.localScale * 1.25f;
 			
-			expEff = (GameObject)Instantiate(wwExplosionPrefab, pos, Quaternion.identity);
+			expEff = Instantiate(wwExplosionPrefab, pos, Quaternion.identity);
 			expEff.transform.Rotate(new Vector3(90, 0, 0));   
 			
 			if( applyForceTo )

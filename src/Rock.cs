@@ -33,7 +33,7 @@ public class Rock : MonoBehaviour {
             timeBeforeTransform -= Time.deltaTime;
             if(timeBeforeTransform < 0f)
             {
-                GameObject kabooml = (GameObject)Instantiate(realHedgehogPrefab, transform.position, Quaternion.identity);
+                Instantiate(realHedgehogPrefab, transform.position, Quaternion.identity);
                 Destroy(gameObject);
             }
         }

@@ -279,7 +279,7 @@ public class Slots : MonoBehaviour {
                             GetComponent<LevelManager>().gmScript.slotToss = entryTypes[winningSlotEntry];
                         }
 
-                        AudioClip endSlotSFX = (int)entryTypes[winningSlotEntry] >= (int)firstPositiveSlot ? winSFX : loseSFX;
+                        AudioClip endSlotSFX = entryTypes[winningSlotEntry] >= firstPositiveSlot ? winSFX : loseSFX;
 
                         //Extra special for Sandstorm
                         if(entryTypes[winningSlotEntry] == slotTypes.slotType_Sandstorm)
@@ -289,7 +289,7 @@ public class Slots : MonoBehaviour {
 
                         GetComponent<AudioSource>().clip = endSlotSFX;
                         // A positive result cuts the display countdown from 2.75 to 1.75 seconds.
-                        if((int)entryTypes[winningSlotEntry] >= (int)firstPositiveSlot)
+                        if(entryTypes[winningSlotEntry] >= firstPositiveSlot)
                         {
                             timeBeforeDeactivate--;
                         }
@@ -418,7 +418,7 @@ public class Slots : MonoBehaviour {
 
 
                 // Negative types are shown in badEntryColor, positive ones in the default colour.
-                slotTextTransform.GetComponent<Text>().color = (int)entryTypes[slot] >= (int)firstPositiveSlot ? defaultEntryColor : badEntryColor;
+                slotTextTransform.GetComponent<Text>().color = entryTypes[slot] >= firstPositiveSlot ? defaultEntryColor : badEntryColor;
     }
 
 

@@ -51,7 +51,7 @@ public class SplashManager : MonoBehaviour {
         gameManager = GameObject.Find("GameManager");
         if(!gameManager)
         {
-            gameManager = (GameObject)Instantiate(gameManagerPrefab);
+            gameManager = Instantiate(gameManagerPrefab);
         }
 		
         // Stored as an absolute time, so rolling starts 4.3 seconds after Start whatever the frame

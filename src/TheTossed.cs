@@ -197,7 +197,7 @@ public class TheTossed : MonoBehaviour
 		{
 			Vector3 spotToInstantiate = transform.Find("MiloCenter").position;
 			spotToInstantiate += Vector3.up * 0.25f;
-			GameObject cucumber = (GameObject) Instantiate(picklesPrefab,spotToInstantiate,Quaternion.identity);
+			GameObject cucumber = Instantiate(picklesPrefab,spotToInstantiate,Quaternion.identity);
 			if(cucumber.GetComponent<Pickles>().findModOrQuit() == true)
 			{
 				lm.turnOnPicklesCam(cucumber);
@@ -272,7 +272,7 @@ public class TheTossed : MonoBehaviour
 				flowerSpawn += Random.insideUnitSphere * 0.3f;
 				flowerSpawn += transform.up * 0.7f;
 				
-				GameObject flower = (GameObject) Instantiate(flowerPrefab,flowerSpawn,Quaternion.identity);
+				GameObject flower = Instantiate(flowerPrefab,flowerSpawn,Quaternion.identity);
 				flower.transform.LookAt(Camera.main.transform);
 				Destroy(flower,1.0f);
 			}
@@ -285,7 +285,7 @@ public class TheTossed : MonoBehaviour
 		numberPoolsLeftToSpawn--;
 		Vector3 poolSpot = transform.Find("MiloCenter").position;
 		poolSpot.y -= 0.4f;
-		GameObject pool = (GameObject) Instantiate(bloodPoolPrefab,poolSpot,Quaternion.identity);
+		GameObject pool = Instantiate(bloodPoolPrefab,poolSpot,Quaternion.identity);
 		pool.transform.LookAt(Camera.main.transform);
 	}
 	void spawnBloodSpurt()
@@ -349,7 +349,7 @@ public class TheTossed : MonoBehaviour
 						Vector3 centerSpot = poolSpot.transform.position;
 						centerSpot.y -= 0.4f;
 						
-						GameObject smoke = (GameObject)Instantiate(smokePuffPrefab,centerSpot, Quaternion.identity);
+						GameObject smoke = Instantiate(smokePuffPrefab,centerSpot, Quaternion.identity);
 						smoke.transform.LookAt(Camera.main.transform);
 					}
 					makeMiloDead();

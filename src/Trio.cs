@@ -47,7 +47,7 @@ public class Trio : MonoBehaviour {
 
 		if (gm.slotToss == slotTypes.slotType_RubinOnRye) {
 			GameObject miloObj = transform.Find("Milo").gameObject;
-			GameObject	miloRubin = (GameObject) Instantiate(rubinPrefab,miloObj.transform.position, Quaternion.identity);
+			GameObject	miloRubin = Instantiate(rubinPrefab,miloObj.transform.position, Quaternion.identity);
 			miloRubin.transform.rotation = miloObj.transform.rotation;
 			Destroy(miloObj);
 			miloRubin.transform.SetParent(gameObject.transform);
@@ -264,7 +264,7 @@ public class Trio : MonoBehaviour {
 	}
 	
 	void makeModeratesGawk(){
-		Moderate[] mods = FindObjectsOfType<Moderate>() as Moderate[];
+		Moderate[] mods = FindObjectsOfType<Moderate>();
 		foreach (Moderate mod in mods){
 			mod.timeToGawk();
 		}

@@ -94,7 +94,7 @@ public class Tutorial : MonoBehaviour {
 
 				GameObject flagNo = GameObject.Find ("WindMeterNumber");
 				Vector3 flagPointerOffset = new Vector3 (0, 1.25f, 0);
-				arrowPointerObj [0] = (GameObject) Instantiate (arrowPointerPrefab, flagNo.transform.position + flagPointerOffset, Quaternion.identity);
+				arrowPointerObj [0] = Instantiate (arrowPointerPrefab, flagNo.transform.position + flagPointerOffset, Quaternion.identity);
 			}
 			break;
 			
@@ -132,7 +132,7 @@ public class Tutorial : MonoBehaviour {
 				arrow69percent.SetActive(true);
 				for (int i = 0; i < 3; i++) {
 
-					arrowPointerObj [i] = (GameObject)Instantiate (arrowPointerPrefab, arrowGroundSpots [i], Quaternion.identity);
+					arrowPointerObj [i] = Instantiate (arrowPointerPrefab, arrowGroundSpots [i], Quaternion.identity);
 					arrowPointerObj [i].transform.localScale = new Vector3 (0.6f, 0.6f, 0.6f);
 				}
 			}
