@@ -42,7 +42,7 @@ public class Moderate : MonoBehaviour {
 	private Vector3 startPos;
 	private Vector3 wanderPos;
 	private float logicTimer;
-	private Moderate.modStates modState = Moderate.modStates.modState_wandering;
+	private modStates modState = modStates.modState_wandering;
 	private LevelManager lm;
 	private bool permaDead = false;
 	private float timeNotMoving = 0.15f;
@@ -88,17 +88,17 @@ public class Moderate : MonoBehaviour {
 	void Update () {
 		switch (modState)
 		{
-		case Moderate.modStates.modState_gawking:
+		case modStates.modState_gawking:
 			stareAt(miloTrans);
 			break;
-		case Moderate.modStates.modState_idle:
+		case modStates.modState_idle:
 			logicTimer -= Time.deltaTime;
 			if (logicTimer < 0)
 			{
 				initWander();
 			}
 			break;
-		case Moderate.modStates.modState_wandering:
+		case modStates.modState_wandering:
 			lookTowards(wanderPos, celebrating ? wanderingCelebrateSmooth : wanderingSmooth);
 			float wanderSpeed = celebrating ? wanderingCelebrateSpeed : wanderingSpeed;
 			transform.Translate(Vector3.forward * wanderSpeed * Time.deltaTime);
@@ -116,15 +116,15 @@ public class Moderate : MonoBehaviour {
 				}
 				if (celebrating)
 				{
-					modState = Moderate.modStates.modState_celebrating;
+					modState = modStates.modState_celebrating;
 				} else
 				{
-					modState = Moderate.modStates.modState_idle;
+					modState = modStates.modState_idle;
 					logicTimer = Random.Range(wanderingSmooth, 4.5f);
 				}
 			}
 			break;
-		case Moderate.modStates.modState_celebrating:
+		case modStates.modState_celebrating:
 			stareAt(miloTrans);
 			timeBetweenJumps -= Time.deltaTime;
 			if (timeBetweenJumps < 0)
@@ -134,7 +134,7 @@ public class Moderate : MonoBehaviour {
 				jump();
 			}
 			break;
-		case Moderate.modStates.modState_hurt:
+		case modStates.modState_hurt:
 			if (!permaDead)
 			{
 				checkNotMoving();
@@ -150,7 +150,7 @@ public class Moderate : MonoBehaviour {
 				}
 			}
 			break;
-		case Moderate.modStates.modState_gettingBit:
+		case modStates.modState_gettingBit:
 			break;
 		}
 	}
@@ -165,7 +165,7 @@ public class Moderate : MonoBehaviour {
 				notJumping = true;
 			}
 		}
-		return (modState != Moderate.modStates.modState_hurt && !notJumping);
+		return (modState != modStates.modState_hurt && !notJumping);
 	}
 
 	public void spawnBloodSpurt(float timeout)
@@ -180,7 +180,7 @@ public class Moderate : MonoBehaviour {
 	public void hedgehogAttack(GameObject attackingHedgehog)
 	{
 		stareAt(attackingHedgehog.transform);
-		modState = Moderate.modStates.modState_gettingBit;
+		modState = modStates.modState_gettingBit;
 	}
 
 	private void checkWalkingOffRoof()
@@ -210,7 +210,7 @@ public class Moderate : MonoBehaviour {
 
 	private void makeModWander()
 	{
-		modState = Moderate.modStates.modState_wandering;
+		modState = modStates.modState_wandering;
 		logicTimer = 4f;
 		if (evilMiloMod)
 		{
@@ -246,7 +246,7 @@ public class Moderate : MonoBehaviour {
 
 	void OnTriggerEnter(Collider coll)
 	{
-		if (modState != Moderate.modStates.modState_hurt)
+		if (modState != modStates.modState_hurt)
 		{
 			if (coll.gameObject.tag == "damageSphere")
 			{
@@ -262,7 +262,7 @@ public class Moderate : MonoBehaviour {
 
 	void OnCollisionEnter(Collision coll)
 	{
-		if (modState == Moderate.modStates.modState_hurt)
+		if (modState == modStates.modState_hurt)
 		{
 			if (coll.gameObject.tag == "selfdestruct")
 			{
@@ -289,7 +289,7 @@ public class Moderate : MonoBehaviour {
 				}
 			}
 		}
-		if (modState == Moderate.modStates.modState_gawking)
+		if (modState == modStates.modState_gawking)
 		{
 			if (coll.gameObject.tag == "moderate" || coll.gameObject.tag == "Player")
 			{
@@ -363,7 +363,7 @@ public class Moderate : MonoBehaviour {
 	public void timeToGawk()
 	{
 		findMiloTransform();
-		modState = Moderate.modStates.modState_gawking;
+		modState = modStates.modState_gawking;
 		if (evilMiloMod)
 		{
 			animController.SetBool("wandering", false);
@@ -381,7 +381,7 @@ public class Moderate : MonoBehaviour {
 		{
 			celebrating = true;
 			dropTheBomb(Vector3.forward * -130f, true);
-			if (modState == Moderate.modStates.modState_hurt)	//handle the case when we got killed and they had a chance to celebrate
+			if (modState == modStates.modState_hurt)	//handle the case when we got killed and they had a chance to celebrate
 			{
 				rockthrower = false;
 			} else		//we're not dead, so continue on as normal...
@@ -392,10 +392,10 @@ public class Moderate : MonoBehaviour {
 				if (Vector3.Distance(miloTrans.position, transform.position) > 6.0f || Mathf.Abs(miloTrans.position.y - transform.position.y) > wanderingSpeed)
 				{
 					rockthrower = false;
-					modState = Moderate.modStates.modState_celebrating;
+					modState = modStates.modState_celebrating;
 				} else
 				{
-					modState = Moderate.modStates.modState_wandering;
+					modState = modStates.modState_wandering;
 					wanderPos = miloTrans.position - (miloTrans.position - transform.position).normalized * wanderingSmooth;
 					wanderPos = new Vector3(wanderPos.x, startPos.y, wanderPos.z);
 					makeModWander();
@@ -439,9 +439,9 @@ public class Moderate : MonoBehaviour {
 
 	public void getHurt(Vector3 sourcePos)
 	{
-		if (modState != Moderate.modStates.modState_hurt)
+		if (modState != modStates.modState_hurt)
 		{
-			modState = Moderate.modStates.modState_hurt;
+			modState = modStates.modState_hurt;
 			if (evilMiloMod)
 			{
 				animController.SetBool("dead", true);

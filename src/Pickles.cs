@@ -25,7 +25,7 @@ public class Pickles : MonoBehaviour {
 	[SerializeField]
 	private AudioClip eatSound;
 
-	private picklesStates picklesState = Pickles.picklesStates.picklesState_waiting;
+	private picklesStates picklesState = picklesStates.picklesState_waiting;
 	private LevelManager lm;
     private AudioSource aSrc;
 	private float initialWaitTime = 1.0f;
@@ -52,21 +52,21 @@ public class Pickles : MonoBehaviour {
 	void Update () {
 		switch (picklesState)
 		{
-		case Pickles.picklesStates.picklesState_waiting:
+		case picklesStates.picklesState_waiting:
 			initialWaitTime -= Time.deltaTime;
 			if (initialWaitTime <= 0 && findModOrQuit())
 			{
 				makePicklesJump();
 			}
 			break;
-		case Pickles.picklesStates.picklesState_jumping:
+		case picklesStates.picklesState_jumping:
 			jumpTimeout -= Time.deltaTime;
 			if (jumpTimeout <= 0 && findModOrQuit())
 			{
 				makePicklesJump();
 			}
 			break;
-		case Pickles.picklesStates.picklesState_biting:
+		case picklesStates.picklesState_biting:
 			biteTime -= Time.deltaTime;
 			if (biteTime < 0)
 			{
@@ -78,14 +78,14 @@ public class Pickles : MonoBehaviour {
 				GetComponent<Rigidbody>().AddForce(transform.forward * -100f);
 				bloodyMouth = true;
 				initialWaitTime = 1f;
-				picklesState = Pickles.picklesStates.picklesState_waiting;
+				picklesState = picklesStates.picklesState_waiting;
 			}
 			break;
-		case Pickles.picklesStates.picklesState_done:
+		case picklesStates.picklesState_done:
 			if (findModOrQuit())
 			{
 				initialWaitTime = 1f;
-				picklesState = Pickles.picklesStates.picklesState_waiting;
+				picklesState = picklesStates.picklesState_waiting;
 			}
 			break;
 		}
@@ -100,14 +100,14 @@ public class Pickles : MonoBehaviour {
 
 	private void makePicklesJump()
 	{
-		picklesState = Pickles.picklesStates.picklesState_jumping;
+		picklesState = picklesStates.picklesState_jumping;
 		transform.LookAt(closestMod.transform);
 		closestMod.GetComponent<Moderate>().hedgehogAttack(gameObject);
 		float distToMod = Vector3.Distance(transform.position, closestMod.transform.position);
 		Vector3 dirToTheMan = (closestMod.transform.position - transform.position).normalized;
 		dirToTheMan.y = 0.7f;
 		GetComponent<Rigidbody>().AddForce(dirToTheMan * (165f + (distToMod * 35f)));
-		picklesState = Pickles.picklesStates.picklesState_jumping;
+		picklesState = picklesStates.picklesState_jumping;
 		jumpTimeout = jumpTimeoutLength;
 		lm.bumpLastExplosionTime(2f);       //to keep from hitting the bomberCam while we're in this mode
 		jumpsMade++;
@@ -117,7 +117,7 @@ public class Pickles : MonoBehaviour {
 
 	void OnCollisionEnter(Collision coll)
 	{
-		if (picklesState == Pickles.picklesStates.picklesState_jumping)
+		if (picklesState == picklesStates.picklesState_jumping)
 		{
 			if (coll.gameObject == closestMod)
 			{
@@ -212,7 +212,7 @@ public class Pickles : MonoBehaviour {
 		Vector3 neckSpotPos = closestMod.transform.Find("NeckSpot").position;
 		transform.position = neckSpotPos;
 		transform.Translate(-Vector3.forward * 0.35f);
-		picklesState = Pickles.picklesStates.picklesState_biting;
+		picklesState = picklesStates.picklesState_biting;
 		transform.Find("Hedgehog/Hedgehog").GetComponent<Renderer>().material = bloodyMouthMaterial;
 		aSrc.clip = eatSound;
 		aSrc.Play();
