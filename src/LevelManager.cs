@@ -197,7 +197,7 @@ public class LevelManager : MonoBehaviour {
 		}
 		
 		if(gmScript.slotToss == slotTypes.slotType_BigTargets){
-			targetFun(explosionBuffer);
+			targetFun(1.4f);
 		}
 		if(gmScript.slotToss == slotTypes.slotType_TinyTargets){
 			targetFun(0.5f);

@@ -120,7 +120,7 @@ public class Moderate : MonoBehaviour {
 				} else
 				{
 					modState = modStates.modState_idle;
-					logicTimer = Random.Range(wanderingSmooth, 4.5f);
+					logicTimer = Random.Range(2.5f, 4.5f);
 				}
 			}
 			break;
@@ -144,7 +144,7 @@ public class Moderate : MonoBehaviour {
 					rb.isKinematic = true;
 					if (evilMiloMod)
 					{
-						StartCoroutine(stopEvilAnim(wanderingSpeed));
+						StartCoroutine(stopEvilAnim(0.7f));
 					}
 					spawnBloodPool();
 				}
@@ -389,14 +389,14 @@ public class Moderate : MonoBehaviour {
 				timeBetweenJumps = Random.Range(0, 0.5f);
 				rb.useGravity = true;
 				rb.isKinematic = false;
-				if (Vector3.Distance(miloTrans.position, transform.position) > 6.0f || Mathf.Abs(miloTrans.position.y - transform.position.y) > wanderingSpeed)
+				if (Vector3.Distance(miloTrans.position, transform.position) > 6.0f || Mathf.Abs(miloTrans.position.y - transform.position.y) > 0.7f)
 				{
 					rockthrower = false;
 					modState = modStates.modState_celebrating;
 				} else
 				{
 					modState = modStates.modState_wandering;
-					wanderPos = miloTrans.position - (miloTrans.position - transform.position).normalized * wanderingSmooth;
+					wanderPos = miloTrans.position - (miloTrans.position - transform.position).normalized * 2.5f;
 					wanderPos = new Vector3(wanderPos.x, startPos.y, wanderPos.z);
 					makeModWander();
 					if (evilMiloMod)

@@ -150,7 +150,7 @@ public class Pickles : MonoBehaviour {
 				float distToMod = Vector3.Distance(transform.position, mod.transform.position);
 				if (distToMod < closestDistanceSqr && distToMod < minimumDistToMod)
 				{
-					if (Mathf.Abs(mod.transform.position.y - transform.position.y) < jumpTimeoutLength)
+					if (Mathf.Abs(mod.transform.position.y - transform.position.y) < 1.5f)
 					{
 						Vector3 thisPos = transform.position + Vector3.up * 0.15f;
 						Vector3 modPos = mod.transform.position + Vector3.up * 1.0f;

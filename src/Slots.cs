@@ -60,7 +60,7 @@ public class Slots : MonoBehaviour {
     private float timeBeforeDeactivate;
 
     private const float timeBetweenBlinks = 0.1f;
-    private float blinkTimer = 0.1f;
+    private float blinkTimer = timeBetweenBlinks;
     private bool blinkOnOff;
 
     private Color blinkColor = new Color(1f, 1f, 1f, 1f);

@@ -35,10 +35,10 @@ public class TheTossed : MonoBehaviour
 	private Transform windMeterTrans;
 	private WindMeter windScript;
 
-	private float timeBeforeComplaining = 15f;
+	private float timeBeforeComplaining = miloPatience;
 	private const float miloPatience = 15f;
 	private int bestRing;
-	private float timeBetweenFlowers = 0.1f;
+	private float timeBetweenFlowers = flowerFreq;
 	private float timeToShowFlowers = 2.5f;
 	private const float flowerFreq = 0.1f;
 	private float deathTimeout = 12f;
