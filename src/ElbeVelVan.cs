@@ -16,7 +16,7 @@ public class ElbeVelVan : MonoBehaviour {
     [SerializeField] private Material[] jalvanexMats;
     private GameObject redLight;
     /// <summary>
-    /// Counts down to the next material switch; it starts at initialMatSwitchCook, so the first
+    /// Counts down to the next material switch; it starts at initialMatSwitchTime, so the first
     /// flash comes sooner than the regular interval.
     /// </summary>
     private float timeBeforeNextFlash;
@@ -36,7 +36,7 @@ public class ElbeVelVan : MonoBehaviour {
     public float posSmooth = 1f;
 
     private float timeBetweenMatSwitch = 0.465f;     //One beat
-    private float initialMatSwitchCook = 0.3f;
+    private float initialMatSwitchTime = 0.3f;
 
 
     private bool waiting = true;
@@ -50,7 +50,7 @@ public class ElbeVelVan : MonoBehaviour {
         }
 
         jalvanexBanner = transform.Find("JALVANEX").gameObject;
-        timeBeforeNextFlash = initialMatSwitchCook;
+        timeBeforeNextFlash = initialMatSwitchTime;
         redLight = jalvanexBanner.transform.Find("RedLight").gameObject;
 	}
 	

@@ -95,7 +95,7 @@ public class ExtrasManager : MonoBehaviour {
 		"Anonymous German #1:Gave me the idea to use Milo as the tossed.",
 		"Anonymous German #2:Lots of testing, audio help & plenty more."
 	};
-	private string[] monkeys = new string[] {
+	private string[] socialEntries = new string[] {
 		"Marco Example (The man himself!)" + ":@MarcoEx" + ":Marco Example" + ":user/marcoexample",
 		"Dana Remix (Fuis Cklam)" + ":@DanaRemix" + ":Dana Remix Channel" + ":channel/UCexample0001",
 		"Skeptic Sam (Get off the Fuckin' Internet!)" + ":@SkepticSam" + ":SkepticSam" + ":channel/UCexample0002",
@@ -189,10 +189,10 @@ public class ExtrasManager : MonoBehaviour {
 		thanksScreenObj.SetActive(false);
 		
 		showFullIntroToggleObj = GameObject.Find("Canvas/MainPanel/FullIntroPanel/FullIntroToggle");
-		bool foo = (PlayerPrefs.GetInt ("fullintro") == 1);
-		showFullIntroToggleObj.GetComponent<Toggle>().isOn = foo;
+		bool fullIntro = (PlayerPrefs.GetInt ("fullintro") == 1);
+		showFullIntroToggleObj.GetComponent<Toggle>().isOn = fullIntro;
 		censoredObj = GameObject.Find("Canvas/MainPanel/Censored");
-		if (foo) {
+		if (fullIntro) {
 			censoredObj.SetActive(false);
 		}
 		if (gmScript.extrasOldButton > 0) {
@@ -472,11 +472,11 @@ public class ExtrasManager : MonoBehaviour {
 		highlightCursor();
 	}
 	public void setFullIntro() {
-		int foo = (showFullIntroToggleObj.GetComponent<Toggle>().isOn ? 1 : 0);
-		PlayerPrefs.SetInt("fullintro",foo);
+		int fullIntro = (showFullIntroToggleObj.GetComponent<Toggle>().isOn ? 1 : 0);
+		PlayerPrefs.SetInt("fullintro",fullIntro);
 		if (censoredObj) {
-			censoredObj.SetActive(foo == 0);
-			if (foo != 0) {
+			censoredObj.SetActive(fullIntro == 0);
+			if (fullIntro != 0) {
 				GetComponent<AudioSource>().Play();
 			} else {
 				Debug.Log("highlighted flag: " + highlightedFlag);
@@ -488,11 +488,11 @@ public class ExtrasManager : MonoBehaviour {
 	}
 	private void addAllSocialNames() {
 		addHeader(youtubeHeaderObj);
-		for (int i = 0; i < monkeys.Length; i++) {
-			if (monkeys[i] == "twitterheader") {
+		for (int i = 0; i < socialEntries.Length; i++) {
+			if (socialEntries[i] == "twitterheader") {
 				addHeader(twitterHeaderObj);
 			} else {
-				addSocialName(monkeys[i]);
+				addSocialName(socialEntries[i]);
 			}
 		}
 	}
@@ -500,9 +500,9 @@ public class ExtrasManager : MonoBehaviour {
 		Application.OpenURL(theURL);
 		EventSystem.current.SetSelectedGameObject(EventSystem.current.firstSelectedGameObject);
 	}
-	private void addSocialName(string monkey) {
+	private void addSocialName(string socialEntry) {
 		socialY -= entryHeight;
-		string[] entry = monkey.Split(':');
+		string[] entry = socialEntry.Split(':');
 		GameObject newEntry = Instantiate(socialNameObj);
 		newEntry.transform.SetParent(scrollContentRT);
 		RectTransform rt = newEntry.transform.GetComponent<RectTransform>();

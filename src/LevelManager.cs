@@ -197,10 +197,10 @@ public class LevelManager : MonoBehaviour {
 		}
 		
 		if(gmScript.slotToss == slotTypes.slotType_BigTargets){
-			targetFun(1.4f);
+			scaleTargets(1.4f);
 		}
 		if(gmScript.slotToss == slotTypes.slotType_TinyTargets){
-			targetFun(0.5f);
+			scaleTargets(0.5f);
 		}
 
 		if(gmScript.slotToss != slotTypes.slotType_BirdBombs){
@@ -219,8 +219,8 @@ public class LevelManager : MonoBehaviour {
 		}
 		GameObject.Find("RealWindMeter").GetComponent<WindMeter>().randomWind(minWind, maxWind);
 
-		float spinThe = (5 - gmScript.remainingLives) * 8f;
-		GameObject.Find("Directional light").transform.Rotate(Vector3.up*spinThe);
+		float lightSpin = (5 - gmScript.remainingLives) * 8f;
+		GameObject.Find("Directional light").transform.Rotate(Vector3.up*lightSpin);
 
 		DPscript = GetComponent<DPAD>();
 	}
@@ -260,7 +260,7 @@ public class LevelManager : MonoBehaviour {
 	}
 	
 	
-	void targetFun(float sizeDiff){
+	void scaleTargets(float sizeDiff){
 		GameObject[] targets = GameObject.FindGameObjectsWithTag("bullseye");
 		if(targets != null){
 			foreach(GameObject target in targets){

@@ -157,15 +157,15 @@ public class Moderate : MonoBehaviour {
 
 	public bool canBeBitten()
 	{
-		bool notJumping = false;
+		bool jumping = false;
 		if (evilMiloMod)
 		{
 			if (animController.GetBool("jumping"))
 			{
-				notJumping = true;
+				jumping = true;
 			}
 		}
-		return (modState != modStates.modState_hurt && !notJumping);
+		return (modState != modStates.modState_hurt && !jumping);
 	}
 
 	public void spawnBloodSpurt(float timeout)

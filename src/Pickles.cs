@@ -142,13 +142,13 @@ public class Pickles : MonoBehaviour {
 		closestMod = null;
 		GameObject furthestMod = null;
 		GameObject[] allTheModerates = GameObject.FindGameObjectsWithTag("moderate");
-		float closestDistanceSqr = 500.0f;
+		float closestDistance = 500.0f;
 		foreach (GameObject mod in allTheModerates)
 		{
 			if (mod.GetComponent<Moderate>().canBeBitten())
 			{
 				float distToMod = Vector3.Distance(transform.position, mod.transform.position);
-				if (distToMod < closestDistanceSqr && distToMod < minimumDistToMod)
+				if (distToMod < closestDistance && distToMod < minimumDistToMod)
 				{
 					if (Mathf.Abs(mod.transform.position.y - transform.position.y) < 1.5f)
 					{
@@ -164,7 +164,7 @@ public class Pickles : MonoBehaviour {
 								continue;
 							}
 						}
-						closestDistanceSqr = distToMod;
+						closestDistance = distToMod;
 						closestMod = mod;
 					}
 				}

@@ -371,18 +371,18 @@ public class Slots : MonoBehaviour {
 
         for(int i=0; i<slotEntries.Length; ++i)
         {
-            RectTransform redoMeRect = slotEntries[i].transform.GetComponent<RectTransform>();
+            RectTransform entryRect = slotEntries[i].transform.GetComponent<RectTransform>();
 
             // Both offsets shift by the same amount, so each entry slides down without resizing.
-            redoMeRect.offsetMin = new Vector2(redoMeRect.offsetMin.x, redoMeRect.offsetMin.y-moveAmt);
-            redoMeRect.offsetMax = new Vector2(redoMeRect.offsetMax.x, redoMeRect.offsetMax.y-moveAmt);
+            entryRect.offsetMin = new Vector2(entryRect.offsetMin.x, entryRect.offsetMin.y-moveAmt);
+            entryRect.offsetMax = new Vector2(entryRect.offsetMax.x, entryRect.offsetMax.y-moveAmt);
 
             // An entry whose bottom offset falls below 10 jumps up by 132, gets a fresh random
             // type, plays the click and becomes the top entry.
-            if(redoMeRect.offsetMin.y < 10)
+            if(entryRect.offsetMin.y < 10)
             {
-                redoMeRect.offsetMin = new Vector2(redoMeRect.offsetMin.x, redoMeRect.offsetMin.y+132f);
-                redoMeRect.offsetMax = new Vector2(redoMeRect.offsetMax.x, redoMeRect.offsetMax.y+132f);
+                entryRect.offsetMin = new Vector2(entryRect.offsetMin.x, entryRect.offsetMin.y+132f);
+                entryRect.offsetMax = new Vector2(entryRect.offsetMax.x, entryRect.offsetMax.y+132f);
 
                 slotSlotOnTop = i;
                 populateEntry(i);
