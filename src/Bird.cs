@@ -88,7 +88,7 @@ public class Bird : MonoBehaviour
 			}
 			else if (!isPermaDead) 
 			{
-				if (coll.gameObject.tag == "ground" || selfDestructTimer < 0)
+				if (coll.gameObject.tag == "ground")
 				{
 					makeBirdPermaDead();
 				}
